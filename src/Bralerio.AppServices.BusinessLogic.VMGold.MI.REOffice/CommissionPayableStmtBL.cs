@@ -247,7 +247,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
             {
                 if (isAgeParamPresent)
                 {
-                    if (tranRow["BirtDate"] != null)
+                    if (tranRow["BirtDate"] != DBNull.Value)
                     {
                         age = iCommonCalc.GetAge(Convert.ToInt32(tranRow["ProdID"]), false, commDate, Convert.ToDateTime(tranRow["BirtDate"]));
                     }
