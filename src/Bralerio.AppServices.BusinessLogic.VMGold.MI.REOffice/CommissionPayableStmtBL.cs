@@ -298,8 +298,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
 
                 if (!fupDate.Equals(commDate))
                 {
-                    TimeSpan ts = fupDate.Subtract(commDate);
-                    int diff = ts.Days / 30;
+                    int diff = (fupDate.Year - commDate.Year) * 12 + fupDate.Month - commDate.Month;
 
                     if (commDate.Day > fupDate.Day)
                         diff--;

@@ -81,6 +81,9 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
                             }
                             amtToBePaiNext = amtToBePaiNext.AddMonths(GetModeDiviFact(Convert.ToString(topRow["Payment"])));
                             i = i + 1;
+                            //A single premium, or a mode with no factor, falls due once only
+                            if (GetModeDiviFact(Convert.ToString(topRow["Payment"])) == 0)
+                                break;
                         }
                         topRow["UnpaidPrems"] = i;
                         topRow["TotalPremium"] = totalPrem;

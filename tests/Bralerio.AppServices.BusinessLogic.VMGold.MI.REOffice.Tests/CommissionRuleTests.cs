@@ -16,7 +16,8 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI.Tests
     {
         /// <summary>
         /// Deposits paid on commencement (policy year 1) unless said: 1 the plain policy (age 44), 2 insurer and product 2,
-        /// larger bounds, monthly, age 24; 3 another sales channel group; 4 single premium; 5 no birth date; 6 policy year 3
+        /// larger bounds, monthly, age 24; 3 another sales channel group; 4 single premium; 5 no birth date; 6 policy year 3;
+        /// 7 due four days before its first anniversary (policy year 1)
         /// </summary>
         private static readonly string[] policies =
         {
@@ -25,11 +26,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI.Tests
             Policy(3, group: 20), Deposit(3),
             Policy(4, "S", premTerm: 1), Deposit(4),
             Policy(5, birtDate: "NULL"), Deposit(5),
-            Policy(6), Deposit(6, dueTo: "2026-04-01")
+            Policy(6), Deposit(6, dueTo: "2026-04-01"),
+            Policy(7), Deposit(7, dueTo: "2025-03-28")
         };
 
         [Theory]
-        [InlineData("", "1,2,4,5,6")]
+        [InlineData("", "1,2,4,5,6,7")]
         [InlineData("\"IsInsuProd\" = true, \"InsuID\" = 2, \"ProdID\" = 2", "2")]
         [InlineData("\"WEFDate\" = '2024-04-02'", "")]
         [InlineData("\"TermFrom\" = 15, \"TermTo\" = 25", "2")]
@@ -38,7 +40,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI.Tests
         [InlineData("\"AnnuPremFrom\" = 20000, \"AnnuPremTo\" = 60000", "2")]
         [InlineData("\"AgeFrom\" = 18, \"AgeTo\" = 30", "2")]
         [InlineData("\"PoliYearFrom\" = 2", "6")]
-        [InlineData("\"PoliYearFrom\" = 1, \"PoliYearTo\" = 1", "1,2,4,5")]
+        [InlineData("\"PoliYearFrom\" = 1, \"PoliYearTo\" = 1", "1,2,4,5,7")]
         [InlineData("\"PaymMode\" = 'M'", "2")]
         [InlineData("\"PaymMode\" = 'Y', \"PPTFrom\" = 1, \"PPTTo\" = 1", "4")]
         public void RuleAppliesOnlyWithinItsBounds(string bounds, string ratedPolicies)
