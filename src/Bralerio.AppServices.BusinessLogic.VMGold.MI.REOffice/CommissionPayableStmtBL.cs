@@ -46,9 +46,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
 			DataMember dataMember = null;
 			
 			DataSet commPayaSet = null;
-			DataTable primaryTable = null;
-            decimal totTopUp = 0;
-            decimal totFundVal = 0;
 
             try
             {
@@ -80,14 +77,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
         #region PrivateMethods
         private void CalculateCommission(DataSet commPayaSet)
         {
-            string insuID = "", prodID = "", dateOfPaym = "", commDate = "";
-            string strFilterExpr = "";
-            bool isAgeParamPresent = false;
+            string insuID = "", prodID = "", commDate = "";
             string termFrom = "", termTo = "", pptFrom = "", pptTo = "";
             string ageFrom = "", ageTo = "", sumFrom = "", sumTo = "";
             string annuPremFrom = "", annuPremTo = "";
-            int saleChanGroup = 0;
-            int k = 0;
             string chkSCGroup = "";
             bool isAgeChk = false;
             StringBuilder filterString = null;
@@ -294,8 +287,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
 
             try
             {
-                commDate = Convert.ToDateTime(commDate);
-
                 if (!fupDate.Equals(commDate))
                 {
                     int diff = (fupDate.Year - commDate.Year) * 12 + fupDate.Month - commDate.Month;

@@ -51,7 +51,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
 			DataSet objectDataSet = null;
             int i = 0;
             double totalPrem = 0;
-            DateTime startDate = DateTime.Now, endDate = DateTime.Now, amtToBePaiNext = DateTime.Now;
+            DateTime amtToBePaiNext = DateTime.Now;
             DataTable premSchedule;
             DataRow[] drows;
             try

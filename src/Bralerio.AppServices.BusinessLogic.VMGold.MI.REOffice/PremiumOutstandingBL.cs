@@ -152,7 +152,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
 				//Data Access Layer Instantiation.
 				if (iProcessReportData == null)
 				{
-					iProcessReportData = MIReOfficeDALFactory.GetMIREOfficeDAL(dataLibrary, (REOffice.PremiumOutstandingReport)); 
+					iProcessReportData = MIReOfficeDALFactory.GetMIREOfficeDAL(dataLibrary, REOffice.PremiumOutstandingReport);
 				}
 			}
 			catch (Bralerio.AppServices.Exception.Exception ex)
