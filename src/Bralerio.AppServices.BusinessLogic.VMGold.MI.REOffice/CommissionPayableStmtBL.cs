@@ -215,7 +215,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
         {
             DateTime commDate, fupDate;
             int age = 0;
-            bool _bPaymMode = true;
+            bool isPaymModeMatch = true;
             int poliYear = 0;
             int poliFrom = 0, poliTo = 0, minAge = 0, maxAge = 0;
             string tranType = "";
@@ -253,11 +253,11 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
                 if (!rateRow["PaymMode"].ToString().Contains(tranRow["PaymMode"].ToString().Trim())
                     && !(Convert.ToInt16(rateRow["PPTFrom"]) == 1 && Convert.ToInt16(rateRow["PPTTo"]) == 1 && tranRow["PaymMode"].ToString().Trim() == "S"))
                 {
-                    _bPaymMode = false;
+                    isPaymModeMatch = false;
                 }
                 else
                 {
-                    _bPaymMode = true;
+                    isPaymModeMatch = true;
                 }
 
                 fupDate = Convert.ToDateTime(tranRow["DueTo"]);
@@ -265,7 +265,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
 
                 if ((!isAgeParamPresent || (isAgeParamPresent && (age >= minAge && age <= maxAge)))
                     && (poliYear >= poliFrom && poliYear <= poliTo)
-                    && _bPaymMode)
+                    && isPaymModeMatch)
                 {
                     if (tranType == "T")
                     {

@@ -51,7 +51,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
 			DataSet objectDataSet = null;
             int i = 0;
             double totalPrem = 0;
-            DateTime amtToBePaiNext = DateTime.Now;
+            DateTime amtToBePaidNext = DateTime.Now;
             DataTable premSchedule;
             DataRow[] drows;
             try
@@ -66,12 +66,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
                 {
                     foreach (DataRow topRow in objectDataSet.Tables["RELapsePolicyData"].Rows)
                     {
-                        amtToBePaiNext = Convert.ToDateTime(Convert.ToDateTime(topRow["AmtToBePaidBefore1"]).ToString("dd/MMM/yyyy"));
-                        while (amtToBePaiNext < Convert.ToDateTime(Convert.ToDateTime(topRow["PremEndDate"]).ToString("dd/MMM/yyyy")))
+                        amtToBePaidNext = Convert.ToDateTime(Convert.ToDateTime(topRow["AmtToBePaidBefore1"]).ToString("dd/MMM/yyyy"));
+                        while (amtToBePaidNext < Convert.ToDateTime(Convert.ToDateTime(topRow["PremEndDate"]).ToString("dd/MMM/yyyy")))
                         {
                             if (topRow["Application"].ToString() == "MI")
                             {
-                                drows = premSchedule.Select("poliKey=" + topRow["poliKey"] + " AND DueDate='" + amtToBePaiNext + "'");
+                                drows = premSchedule.Select("poliKey=" + topRow["poliKey"] + " AND DueDate='" + amtToBePaidNext + "'");
                                 if (drows.Length > 0)
                                     totalPrem += Convert.ToDouble(drows[0]["InstPrem"]);
                             }
@@ -79,7 +79,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
                             {
                                 totalPrem = 0;
                             }
-                            amtToBePaiNext = amtToBePaiNext.AddMonths(GetModeDiviFact(Convert.ToString(topRow["Payment"])));
+                            amtToBePaidNext = amtToBePaidNext.AddMonths(GetModeDiviFact(Convert.ToString(topRow["Payment"])));
                             i = i + 1;
                             //A single premium, or a mode with no factor, falls due once only
                             if (GetModeDiviFact(Convert.ToString(topRow["Payment"])) == 0)

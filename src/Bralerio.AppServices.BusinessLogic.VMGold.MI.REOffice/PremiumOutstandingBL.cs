@@ -45,7 +45,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
 			DataSet objectDataSet = null;
 			int i = 0;
 			double totalPrem = 0;
-			DateTime startDate = DateTime.Now, endDate = DateTime.Now, amtToBePaiNext = DateTime.Now;
+			DateTime startDate = DateTime.Now, endDate = DateTime.Now, amtToBePaidNext = DateTime.Now;
 			DataRow[] drows;
 			DataTable premSchedule = null;
 			try
@@ -63,12 +63,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
 
 					foreach (DataRow topRow in objectDataSet.Tables["REPremOutstandingData"].Rows)
 					{
-						amtToBePaiNext = Convert.ToDateTime(Convert.ToDateTime(topRow["AmtToBePaidBefore1"]).ToString("dd/MMM/yyyy"));
-						while (amtToBePaiNext >= startDate && amtToBePaiNext <= endDate && amtToBePaiNext < Convert.ToDateTime(Convert.ToDateTime(topRow["PremEndDate"]).ToString("dd/MMM/yyyy")))
+						amtToBePaidNext = Convert.ToDateTime(Convert.ToDateTime(topRow["AmtToBePaidBefore1"]).ToString("dd/MMM/yyyy"));
+						while (amtToBePaidNext >= startDate && amtToBePaidNext <= endDate && amtToBePaidNext < Convert.ToDateTime(Convert.ToDateTime(topRow["PremEndDate"]).ToString("dd/MMM/yyyy")))
 						{
 							if (topRow["Application"].ToString() == "MI")
 							{
-								drows = premSchedule.Select("PoliKey=" + topRow["PoliKey"] + " AND DueDate='" + amtToBePaiNext + "'");
+								drows = premSchedule.Select("PoliKey=" + topRow["PoliKey"] + " AND DueDate='" + amtToBePaidNext + "'");
 								if (drows.Length > 0)
 									totalPrem += Convert.ToDouble(drows[0]["InstPrem"]);
 							}
@@ -76,7 +76,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
 							{
 								totalPrem = 0;
 							}
-							amtToBePaiNext = amtToBePaiNext.AddMonths(GetModeDiviFact(Convert.ToString(topRow["Payment"])));
+							amtToBePaidNext = amtToBePaidNext.AddMonths(GetModeDiviFact(Convert.ToString(topRow["Payment"])));
 							i = i + 1;
 							//A single premium, or a mode with no factor, falls due once only
 							if (GetModeDiviFact(Convert.ToString(topRow["Payment"])) == 0)
