@@ -50,6 +50,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
 			DataMember dataMember = null;
 			DataSet objectDataSet = null;
             int i = 0;
+            int modeDiviFact = 0;
             double totalPrem = 0;
             DateTime amtToBePaidNext = DateTime.Now;
             DataTable premSchedule;
@@ -67,6 +68,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
                     foreach (DataRow topRow in objectDataSet.Tables["RELapsePolicyData"].Rows)
                     {
                         amtToBePaidNext = Convert.ToDateTime(Convert.ToDateTime(topRow["AmtToBePaidBefore1"]).ToString("dd/MMM/yyyy"));
+                        modeDiviFact = GetModeDiviFact(Convert.ToString(topRow["Payment"]));
                         while (amtToBePaidNext < Convert.ToDateTime(Convert.ToDateTime(topRow["PremEndDate"]).ToString("dd/MMM/yyyy")))
                         {
                             if (topRow["Application"].ToString() == "MI")
@@ -79,10 +81,10 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MI
                             {
                                 totalPrem = 0;
                             }
-                            amtToBePaidNext = amtToBePaidNext.AddMonths(GetModeDiviFact(Convert.ToString(topRow["Payment"])));
+                            amtToBePaidNext = amtToBePaidNext.AddMonths(modeDiviFact);
                             i = i + 1;
                             //A single premium, or a mode with no factor, falls due once only
-                            if (GetModeDiviFact(Convert.ToString(topRow["Payment"])) == 0)
+                            if (modeDiviFact == 0)
                                 break;
                         }
                         topRow["UnpaidPrems"] = i;
